@@ -259,7 +259,7 @@ public partial class FrontEnd_SecurityContractDetails : System.Web.UI.Page
                             }
                         }
 
-                        strRes = FECommonMethod.ProcessDataTable(dtNew, Convert.ToString(colsep), Convert.ToString(rowsep));
+                        strRes = ProcessDataTable(dtNew, Convert.ToString(colsep), Convert.ToString(rowsep));
 
                         Page.Response.Write(strRes);
                         return true;
