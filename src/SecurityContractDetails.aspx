@@ -1,1 +1,1 @@
-<%@ Page Language="C#" Inherits="FrontEnd_SecurityContractDetails" %>
+<%@ Page Language="C#" Inherits="FrontEnd_SecurityContractDetails" ContentType="text/plain" %>

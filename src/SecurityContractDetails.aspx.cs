@@ -195,12 +195,12 @@ public partial class FrontEnd_SecurityContractDetails : System.Web.UI.Page
 
                 if (nvQS["colsep"] != null)
                 {
-                    colsep = nvQS["colsep"].Trim();
+                    colsep = nvQS["colsep"];
                 }
 
                 if (nvQS["rowsep"] != null)
                 {
-                    rowsep = nvQS["rowsep"].Trim();
+                    rowsep = nvQS["rowsep"];
                 }
 
 
@@ -217,6 +217,11 @@ public partial class FrontEnd_SecurityContractDetails : System.Web.UI.Page
                     {
                         dtNew.Columns.Add(arrColSeq[i].Trim().ToString());
                     }
+                }
+
+                if (!ConfigManager.ALLOWED_DB_SERVERS.Split(',').Contains(DBIP))
+                {
+                    throw new ArgumentException("DBIP is not among the site's ALLOWED_DB_SERVERS: " + DBIP);
                 }
 
                 string sConnectionString = string.Empty;
@@ -267,6 +272,7 @@ public partial class FrontEnd_SecurityContractDetails : System.Web.UI.Page
                     else
                     {
                         strRes = "No record found";
+                        Page.Response.Write(strRes);
                     }
                 }
 
@@ -274,6 +280,8 @@ public partial class FrontEnd_SecurityContractDetails : System.Web.UI.Page
             catch (Exception e)
             {
                 LogWriter.WriteLog("SecurityContractDetails.aspx", "Page_Load", e.ToString(), "FE");
+                Page.Response.StatusCode = 500;
+                return false;
             }
         }
 

@@ -8,5 +8,10 @@ namespace FT
         {
             get { return ConfigurationManager.AppSettings["WAVE_API_KEY"]; }
         }
+
+        public static string ALLOWED_DB_SERVERS
+        {
+            get { return ConfigurationManager.AppSettings["ALLOWED_DB_SERVERS"]; }
+        }
     }
 }
