@@ -1,4 +1,4 @@
--- The tests' own rows: an equity in segment 1 and an option in segment 2.
+-- The tests' own rows: an equity in segment 1, and a filter of segment 2 that segment 1 must not answer.
 DELETE FROM FilterFieldsMapping;
 DELETE FROM ContractFieldValue;
 DELETE FROM ContractInfo;
@@ -8,9 +8,7 @@ INSERT INTO FilterFieldsMapping (nMarketSegmentId, sFilterName, sFieldName, nFie
     (2, 'Option', 'StrikePrice', 1);
 
 INSERT INTO ContractInfo (nContractId, nMarketSegmentId, sInstrumentType, sInstrumentName, nToken, sSymbol, sSeries, nExpiryDate, nStrikePrice, sOptionType, sISIN) VALUES
-    (1, 1, 'EQ', 'EQUITY', 22, 'ACC', 'EQ', 0, 0, 'XX', 'INE012A01025'),
-    (2, 2, 'OPT', 'OPTIDX', 35001, 'NIFTY', 'XX', 1419000000, 2000000, 'CE', 'NA');
+    (1, 1, 'EQ', 'EQUITY', 22, 'ACC', 'EQ', 0, 0, 'XX', 'INE012A01025');
 
 INSERT INTO ContractFieldValue (nContractId, sFieldName, sFieldValue) VALUES
-    (1, 'Symbol', 'ACC'), (1, 'LotSize', '1'), (1, 'TickSize', '5'),
-    (2, 'StrikePrice', '20000.00');
+    (1, 'Symbol', 'ACC'), (1, 'LotSize', '1'), (1, 'TickSize', '5');
