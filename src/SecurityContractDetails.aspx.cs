@@ -76,7 +76,7 @@ public partial class FrontEnd_SecurityContractDetails : System.Web.UI.Page
 
                         if (type == "1")
                         {
-                            var xyz = string.Empty;
+                            var decodedQuery = string.Empty;
 
                             byte[] decodedBytes = null;
 
@@ -88,12 +88,12 @@ public partial class FrontEnd_SecurityContractDetails : System.Web.UI.Page
 
                             if (decodedBytes != null)
                             {
-                                xyz = System.Text.ASCIIEncoding.ASCII.GetString(decodedBytes);
+                                decodedQuery = System.Text.ASCIIEncoding.ASCII.GetString(decodedBytes);
                             }
 
-                            ErrorLog.WriteLog("SecurityContractDetails.aspx", "3.SecurityContractDetailsParameter", MaskPassword(System.Web.HttpUtility.ParseQueryString(xyz)));
+                            ErrorLog.WriteLog("SecurityContractDetails.aspx", "3.SecurityContractDetailsParameter", MaskPassword(System.Web.HttpUtility.ParseQueryString(decodedQuery)));
 
-                            nvQS = System.Web.HttpUtility.ParseQueryString(xyz);
+                            nvQS = System.Web.HttpUtility.ParseQueryString(decodedQuery);
                         }
                         else if (type == "2")
                         {
