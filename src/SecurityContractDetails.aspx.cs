@@ -66,13 +66,13 @@ public partial class FrontEnd_SecurityContractDetails : System.Web.UI.Page
         {
             try
             {
-                var type = Convert.ToString(Request.QueryString["type"]);
+                var type = Request.QueryString["type"];
 
                 if (type == "1" || type == "2")
                 {
                     if (Request.QueryString["enct"] != null)
                     {
-                        var enct = Convert.ToString(Request.QueryString["enct"]);
+                        var enct = Request.QueryString["enct"];
 
                         if (type == "1")
                         {
@@ -88,7 +88,7 @@ public partial class FrontEnd_SecurityContractDetails : System.Web.UI.Page
 
                             if (decodedBytes != null)
                             {
-                                decodedQuery = System.Text.ASCIIEncoding.ASCII.GetString(decodedBytes);
+                                decodedQuery = Encoding.ASCII.GetString(decodedBytes);
                             }
 
                             ErrorLog.WriteLog("SecurityContractDetails.aspx", "3.SecurityContractDetailsParameter", MaskPassword(System.Web.HttpUtility.ParseQueryString(decodedQuery)));
@@ -165,12 +165,12 @@ public partial class FrontEnd_SecurityContractDetails : System.Web.UI.Page
 
                 if (nvQS["ExpiryDate"] != null)
                 {
-                    ExpiryDate = nvQS["ExpiryDate"].ToString().Trim().Length > 0 ? nvQS["ExpiryDate"].Trim() : "0";
+                    ExpiryDate = nvQS["ExpiryDate"].Trim().Length > 0 ? nvQS["ExpiryDate"].Trim() : "0";
                 }
 
                 if (nvQS["StrikePrice"] != null)
                 {
-                    StrikePrice = nvQS["StrikePrice"].ToString().Trim().Length > 0 ? nvQS["StrikePrice"].Trim() : "0";
+                    StrikePrice = nvQS["StrikePrice"].Trim().Length > 0 ? nvQS["StrikePrice"].Trim() : "0";
                 }
 
                 if (nvQS["OptionType"] != null)
@@ -215,7 +215,7 @@ public partial class FrontEnd_SecurityContractDetails : System.Web.UI.Page
                 {
                     for (int i = 0; i < arrColSeq.Length; i++)
                     {
-                        dtNew.Columns.Add(arrColSeq[i].Trim().ToString());
+                        dtNew.Columns.Add(arrColSeq[i].Trim());
                     }
                 }
 
@@ -224,17 +224,13 @@ public partial class FrontEnd_SecurityContractDetails : System.Web.UI.Page
                     throw new ArgumentException("DBIP is not among the site's ALLOWED_DB_SERVERS: " + DBIP);
                 }
 
-                string sConnectionString = string.Empty;
-
                 SqlConnectionStringBuilder connBuilder = new SqlConnectionStringBuilder();
                 connBuilder.DataSource = DBIP;
                 connBuilder.InitialCatalog = DBName;
                 connBuilder.UserID = DBUID;
                 connBuilder.Password = DBPWD;
 
-                sConnectionString = connBuilder.ConnectionString;
-
-                Database m_Database = DatabaseFactory.CreateDatabase(sConnectionString, true);
+                Database m_Database = DatabaseFactory.CreateDatabase(connBuilder.ConnectionString, true);
 
                 if (IsFilterFetch == "TRUE")
                 {
@@ -260,11 +256,11 @@ public partial class FrontEnd_SecurityContractDetails : System.Web.UI.Page
 
                             for (int j = 0; j < arrColSeq.Length; j++)
                             {
-                                dtNew.Rows[i][arrColSeq[j].Trim().ToString()] = dsRes.Tables[0].Rows[i][arrColSeq[j].Trim().ToString()];
+                                dtNew.Rows[i][arrColSeq[j].Trim()] = dsRes.Tables[0].Rows[i][arrColSeq[j].Trim()];
                             }
                         }
 
-                        strRes = ProcessDataTable(dtNew, Convert.ToString(colsep), Convert.ToString(rowsep));
+                        strRes = ProcessDataTable(dtNew, colsep, rowsep);
 
                         Page.Response.Write(strRes);
                         return true;
@@ -311,7 +307,7 @@ public partial class FrontEnd_SecurityContractDetails : System.Web.UI.Page
                 }
 
             }
-            sResult = builder.ToString(0, builder.Length);
+            sResult = builder.ToString();
         }
         catch (Exception e)
         {
